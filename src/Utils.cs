@@ -82,7 +82,7 @@ namespace SCTX
 						needToBreak = false;
 
 					// Parse color 
-					if (str.StartsWith("\x1b") && str.Length >= 2)
+					if (str.StartsWith("\x1b", StringComparison.Ordinal) && str.Length >= 2)
 					{
 						// A word starting with ESC sets the color from its next char offset from
 						// '@', so "\x1b@" is Black and "\x1bO" is White; the rest of the word
@@ -178,7 +178,7 @@ namespace SCTX
 						needToBreak = false;
 
 					// Parse color 
-					if (str.StartsWith("\x1b") && str.Length >= 2)
+					if (str.StartsWith("\x1b", StringComparison.Ordinal) && str.Length >= 2)
 					{
 						ConsoleColor c = (ConsoleColor)(str[1] - '@');
 						if (newColor != c)
