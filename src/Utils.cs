@@ -113,6 +113,9 @@ namespace SCTX
 						// Shortened words keep threshold chars from each end around "...", so at
 						// width 120 and column 0 a 100-char word becomes 37+3+37 = 77 chars.
 						int threshold = Math.Min((BufferWidth - newCursor) / 2, BufferWidth / 3) - 3;
+						// Near the edge the word wraps, so it is shortened for the row at depth.
+						if (threshold < 1)
+							threshold = Math.Min((BufferWidth - depth) / 2, BufferWidth / 3) - 3;
 						str = str.Substring(0, threshold) + "..." + str.Substring(length - threshold);
 						length = str.Length;
 					}
@@ -202,6 +205,9 @@ namespace SCTX
 					if (length > BufferWidth * 2 / 3)
 					{
 						int threshold = Math.Min((BufferWidth - newCursor) / 2, BufferWidth / 3) - 3;
+						// Near the edge the word wraps, so it is shortened for the row at depth.
+						if (threshold < 1)
+							threshold = Math.Min((BufferWidth - depth) / 2, BufferWidth / 3) - 3;
 						str = str.Substring(0, threshold) + "..." + str.Substring(length - threshold);
 						length = str.Length;
 					}

@@ -67,6 +67,11 @@ namespace SCTX
 			string shortened = word.Substring(0, threshold) + "..." + word.Substring(W - threshold);
 			string output = Capture(() => Utils.WriteLine(2, word));
 			Assert.Equal("  " + shortened + Blanks(W - 2 - shortened.Length), output);
+			// With 4 columns left on the row, the word is shortened for the next row, at depth.
+			string a = new string('a', W / 2);
+			string b = new string('b', W - 7 - a.Length);
+			output = Capture(() => Utils.WriteLine(2, a + " " + b + " " + word));
+			Assert.Equal("  " + a + " " + b + Blanks(4) + "  " + shortened + Blanks(W - 2 - shortened.Length), output);
 		}
 
 		[Fact]
@@ -76,6 +81,12 @@ namespace SCTX
 			string b = new string('b', W / 2);
 			string output = Capture(() => Utils.WriteLine(4, '*', "one " + a + " " + b));
 			Assert.Equal("  * one " + a + Blanks(W - 8 - a.Length) + "    " + b + Blanks(W - 4 - b.Length), output);
+			// A long word with 4 columns left on the row is shortened for the next row, at depth.
+			string c = new string('c', W - 9 - a.Length);
+			int threshold = Math.Min((W - 4) / 2, W / 3) - 3;
+			string shortened = new string('d', threshold) + "..." + new string('d', threshold);
+			output = Capture(() => Utils.WriteLine(4, '*', a + " " + c + " " + new string('d', W)));
+			Assert.Equal("  * " + a + " " + c + Blanks(4) + "    " + shortened + Blanks(W - 4 - shortened.Length), output);
 		}
 
 		[Fact]
